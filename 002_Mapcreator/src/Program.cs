@@ -148,7 +148,7 @@ namespace Map_creator
             Console.WriteLine("Требуются города (need_towns.txt): \r\n" + not_coords);
             File.WriteAllText(path + "need_towns.txt", not_coords, Encoding.UTF8);
             // Writes into the map subfolder next to the executable, so that folder has to exist.
-            File.WriteAllText(path + "\\map\\index.html", save_info + "\r\n<!-- Генератор карт от shadowfox --!>\r\n<!-- Карту оформил riverstone --!>", Encoding.UTF8);
+            File.WriteAllText(Path.Combine(path, "map", "index.html"), save_info + "\r\n<!-- Генератор карт от shadowfox --!>\r\n<!-- Карту оформил riverstone --!>", Encoding.UTF8);
             Console.ForegroundColor = ConsoleColor.Green;
             Console.WriteLine("Программу сделали: shadowfox, riverstone. (C) 2011");
             Console.ReadLine();
