@@ -112,8 +112,9 @@ namespace Map_creator
 			{
 			    for (int j = 0; j < g; j++)
 			    {
-			        // Towns of two characters or fewer count as not filled in and are skipped.
-			        if (userstats[j, 12].Length > 2)
+			        // Towns of two characters or fewer count as not filled in and are skipped, and
+			        // only users with more posts than the entered number go on the map.
+			        if (userstats[j, 12].Length > 2 && postcount[j] > quality)
 			        {
 			            if(compares(city[i],userstats[j,12])) temp += userstats[j,0]+" ,";
 			        }
