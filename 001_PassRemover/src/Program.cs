@@ -10,8 +10,6 @@ namespace PassRemover
         {
             Console.WriteLine("Сколько всего пользователей?");
             int userQuantity = Convert.ToInt32(Console.ReadLine());
-            // If the file has more lines than the number entered, Users[i,j] throws once i reaches
-            // userQuantity.
             string[,] Users = new string[userQuantity,30];
             char[] letter = { '|' };
             string[] lines = new string[0];
@@ -24,6 +22,8 @@ namespace PassRemover
             { Console.WriteLine(ex.Message); Console.ReadLine(); Environment.Exit(0); }
             Console.WriteLine("Ждите...");
             int g = lines.Length;
+            // A file with more lines than the number entered gets a matrix of its own size.
+            if (g > userQuantity) Users = new string[g, 30];
             for (int i = 0; i < g; i++)
             {
                 // Each line must have at least 28 bar-separated fields, or indexing the Split
