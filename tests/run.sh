@@ -22,6 +22,8 @@ cd "$tmp/PassRemover"
 out=$(printf '2\n' | ./PassRemover)
 [ "$(cat "users(new).txt")" = "$bom$(user alice --- Town)$cr
 $(user Борис --- Город)$cr" ]; check "PassRemover masks every password"
+rm "users(new).txt"; out=$(printf '1\n' | ./PassRemover)
+[ "$(wc -l < "users(new).txt")" = 2 ]; check "PassRemover writes every line when fewer users are entered"
 rm users.txt "users(new).txt"
 out=$(printf '1\n' | ./PassRemover); rc=$?
 [ $rc = 0 ] && [[ $out == *users.txt* ]] && [ ! -e "users(new).txt" ]; check "PassRemover without users.txt shows the file error and exits 0"
@@ -30,12 +32,16 @@ cd "$tmp/Mapcreator"
 { user "Tom & Jerry" p москва; user Анна p Москва; user Петр p Киев; user Иван p Киев; user Олег p Москва
   user Lena p Минск; user Max p Минск; user Short p Ив; } > users.txt
 for name in "Tom & Jerry" "Tom & Jerry" Анна Анна Петр Петр Иван Lena Lena Max Short Short; do post "$name"; done > forump.txt
-printf 'Москва\n10,20,5\nКиев\n30,40,6\n' > all_towns.txt
+printf 'Москва\n10,20,5\nКиев\n30,40,6\n\n' > all_towns.txt
 out=$(printf '1\nда\n' | ./Mapcreator)
 [ "$(grep '<area' map/index.html)" = "<area shape=\"circle\" coords=\"10,20,5\" title=\"Tom &amp; Jerry ,Анна\" >$cr
 <area shape=\"circle\" coords=\"30,40,6\" title=\"Петр\" >$cr" ]; check "Mapcreator puts users over the post count on the map by town"
 [ "$(cat need_towns.txt)" = "${bom}Минск$cr" ]; check "Mapcreator lists each missing town once in need_towns.txt"
 [[ $out == *'<map name="Map">'* ]]; check "Mapcreator shows the HTML when asked"
+{ for i in $(seq 800); do user u$i p Ив; done; user Олег p Тверь; user Анна p Омск; } > users.txt
+post Анна > forump.txt; : > all_towns.txt
+printf '0\nнет\n' | ./Mapcreator > /dev/null
+[ "$(cat need_towns.txt)" = "${bom}Омск$cr" ]; check "Mapcreator takes over 800 users and lists only towns of users with posts"
 rm map/index.html; : > users.txt; : > forump.txt; : > all_towns.txt
 out=$(printf '\n' | ./Mapcreator)
 [[ $out == *пустые* ]] && [ ! -e map/index.html ]; check "Mapcreator refuses three empty files"

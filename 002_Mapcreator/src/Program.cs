@@ -64,10 +64,10 @@ namespace Map_creator
                 Console.ReadLine();
                 Environment.Exit(0);
             }
-            string[,] userstats = new string[800, 30]; 
+            string[,] userstats = new string[us.Length, 30]; 
             string[] users_forum = new string[fo.Length + 1];
             char[] s = new char[1]{'|'};
-            int[] postcount = new int[800];
+            int[] postcount = new int[us.Length];
             int l = 0; int g = us.Length; int h = fo.Length; bool d = false;
             for (int u = 0; u < h; u++)
             {
@@ -138,9 +138,9 @@ namespace Map_creator
                     }
                 }
                 // The user's town is unknown only when every town name missed, meaning the count
-                // equals the number of pairs. The Contains check keeps the list from repeating a
-                // town.
-                if (count_not_city_int == city.Length / 2 && !not_coords.Contains(userstats[i,12])) not_coords += userstats[i, 12]+"\r\n";
+                // equals the number of town names. The Contains check on whole lines keeps the list
+                // from repeating a town.
+                if (postcount[i] > 0 && userstats[i,12].Length > 2 && count_not_city_int == (city.Length + 1) / 2 && !("\r\n" + not_coords).Contains("\r\n" + userstats[i,12] + "\r\n")) not_coords += userstats[i, 12]+"\r\n";
                 count_not_city_int = 0;
             }
             save_info += "</map>\r\n</body>\r\n</html>";
