@@ -11,7 +11,7 @@ namespace PassRemover
             Console.WriteLine("Сколько всего пользователей?");
             int userQuantity = Convert.ToInt32(Console.ReadLine());
             string[,] Users = new string[userQuantity,30];
-            char[] letter = { '|' };
+            char[] separator = { '|' };
             string[] lines = new string[0];
             string BaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
             string ReadyString = "";
@@ -30,7 +30,7 @@ namespace PassRemover
                 // result throws IndexOutOfRangeException; extra fields beyond the 28th are
                 // dropped.
                 for (int j = 0; j < 28; j++)
-                Users[i,j] = lines[i].Split(letter)[j];
+                Users[i,j] = lines[i].Split(separator)[j];
             }
             for (int i = 0; i < g; i++)
             {

@@ -12,9 +12,9 @@ namespace Map_creator
         /// its map area coordinates.
         /// </summary>
         static string[] city;
-        static string searchCity(string c)
+        static string searchCity(string town)
         {
-            if (c.Length >2)
+            if (town.Length >2)
             {
                 int j = city.Length;
                 int i = 0;
@@ -22,7 +22,7 @@ namespace Map_creator
                 {
                     // Steps by two so only town names are compared, then returns the coordinates
                     // line that follows the match.
-                    if (compares(city[i], c)) return city[i + 1];
+                    if (compares(city[i], town)) return city[i + 1];
                     i += 2;
                 }
                 return "FAIL";
@@ -33,9 +33,9 @@ namespace Map_creator
         /// <summary>
         /// Case-insensitive equality through ToLower on both sides.
         /// </summary>
-        static bool compares(string s, string wtf)
+        static bool compares(string a, string b)
         {
-            if (s.ToLower() == wtf.ToLower()) return true;
+            if (a.ToLower() == b.ToLower()) return true;
             else return false;
         }
 
@@ -66,17 +66,17 @@ namespace Map_creator
             }
             string[,] userstats = new string[us.Length, 30]; 
             string[] users_forum = new string[fo.Length + 1];
-            char[] s = new char[1]{'|'};
+            char[] separator = new char[1]{'|'};
             int[] postcount = new int[us.Length];
-            int l = 0; int g = us.Length; int h = fo.Length; bool d = false;
+            int posts = 0; int g = us.Length; int h = fo.Length; bool show_html = false;
             for (int u = 0; u < h; u++)
             {
                 // Each post line is split on '|' and field 6 is compared against user field 0, so
                 // it holds the post's author name.
-                users_forum[u] = fo[u].Split(s)[6];
+                users_forum[u] = fo[u].Split(separator)[6];
             }
-            Console.WriteLine("Выбрать пользователей, колличество сообщений которых более чем:"); int quality = Convert.ToInt32(Console.ReadLine());
-            Console.WriteLine("Показать по завершению html код карты? (да/нет)"); if (Console.ReadLine().ToLower() == "да") d = true; else d = false;
+            Console.WriteLine("Выбрать пользователей, колличество сообщений которых более чем:"); int post_threshold = Convert.ToInt32(Console.ReadLine());
+            Console.WriteLine("Показать по завершению html код карты? (да/нет)"); if (Console.ReadLine().ToLower() == "да") show_html = true; else show_html = false;
             Console.WriteLine("Понеслася! \r\n1) Заполнение матрицы с информацией о пользователях... ");
             for (int i = 0; i < g; i++)
             {
@@ -84,7 +84,7 @@ namespace Map_creator
                 {
                     // Only the first 28 '|' fields are kept. Field 0 is the user name and field 12
                     // is the town.
-                    userstats[i, j] = us[i].Split(s)[j]; // i - пользователь, j - нужная ячейка в этом пользователе.
+                    userstats[i, j] = us[i].Split(separator)[j]; // i - пользователь, j - нужная ячейка в этом пользователе.
                 }
             }
             Console.WriteLine("2) Подсчет колличества сообщений, ждите...");
@@ -93,12 +93,12 @@ namespace Map_creator
                 for (int j = 0; j < h; j++)
                 {
                     // Counting stops once the count passes the threshold, so postcount holds at
-                    // most quality + 1. It only has to show whether the user is over the limit,
-                    // not the exact total.
-                    if (users_forum[j] == userstats[i, 0]) { l++; if (l > quality) break; }
+                    // most post_threshold + 1. It only has to show whether the user is over the
+                    // limit, not the exact total.
+                    if (users_forum[j] == userstats[i, 0]) { posts++; if (posts > post_threshold) break; }
                 }
-                postcount[i] = l;
-                l = 0;
+                postcount[i] = posts;
+                posts = 0;
             }
             Console.WriteLine("3) Распределение пользователей по городам...");
             string save_info = "<html>\r\n<title>Карта</title>\r\n<body>\r\n";
@@ -107,21 +107,21 @@ namespace Map_creator
             save_info += "<script language=\"JavaScript\" type=\"text/javascript\" src=\"drag.js\"></script>\r\n";
             save_info += "<img src=\"map.jpg\" border=\"0\" usemap=\"#Map\" class=\"drag\" style=\"cursor: move;\"/>\r\n";
             save_info += "<map name=\"Map\">\r\n";
-            string temp = "";
+            string town_users = "";
             for (int i = 0; i < city.Length; i += 2)
 			{
 			    for (int j = 0; j < g; j++)
 			    {
 			        // Towns of two characters or fewer count as not filled in and are skipped, and
 			        // only users with more posts than the entered number go on the map.
-			        if (userstats[j, 12].Length > 2 && postcount[j] > quality)
+			        if (userstats[j, 12].Length > 2 && postcount[j] > post_threshold)
 			        {
-			            if(compares(city[i],userstats[j,12])) temp += userstats[j,0]+" ,";
+			            if(compares(city[i],userstats[j,12])) town_users += userstats[j,0]+" ,";
 			        }
 			    }
 			    // Drops the trailing " ," added after the last name, so "a ,b ," becomes "a ,b".
-			    if (temp.Length > 2) { temp = temp.Substring(0, temp.Length - 2);
-                save_info += "<area shape=\"circle\" coords=\"" + WebUtility.HtmlEncode(city[i + 1]) + "\" title=\"" + WebUtility.HtmlEncode(temp) + "\" >\r\n"; temp = ""; }
+			    if (town_users.Length > 2) { town_users = town_users.Substring(0, town_users.Length - 2);
+                save_info += "<area shape=\"circle\" coords=\"" + WebUtility.HtmlEncode(city[i + 1]) + "\" title=\"" + WebUtility.HtmlEncode(town_users) + "\" >\r\n"; town_users = ""; }
             }
             //Проверка города
 			int count_not_city_int = 0;
@@ -145,7 +145,7 @@ namespace Map_creator
             }
             save_info += "</map>\r\n</body>\r\n</html>";
             Console.WriteLine("Готово! (map/index.html)");
-            if(d) { Console.ForegroundColor = ConsoleColor.White; Console.WriteLine("\r\n"+save_info+"\r\n"); Console.ForegroundColor = ConsoleColor.Gray; }
+            if(show_html) { Console.ForegroundColor = ConsoleColor.White; Console.WriteLine("\r\n"+save_info+"\r\n"); Console.ForegroundColor = ConsoleColor.Gray; }
             Console.WriteLine("Требуются города (need_towns.txt): \r\n" + not_coords);
             File.WriteAllText(path + "need_towns.txt", not_coords, Encoding.UTF8);
             // Writes into the map subfolder next to the executable, so that folder has to exist.
