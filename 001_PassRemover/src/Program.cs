@@ -21,10 +21,9 @@ namespace PassRemover
             catch (Exception ex)
             { Console.WriteLine(ex.Message); Console.ReadLine(); Environment.Exit(0); }
             Console.WriteLine("Ждите...");
-            int g = lines.Length;
             // A file with more lines than the number entered gets a matrix of its own size.
-            if (g > userQuantity) Users = new string[g, 30];
-            for (int i = 0; i < g; i++)
+            if (lines.Length > userQuantity) Users = new string[lines.Length, 30];
+            for (int i = 0; i < lines.Length; i++)
             {
                 // Each line must have at least 28 bar-separated fields, or indexing the Split
                 // result throws IndexOutOfRangeException; extra fields beyond the 28th are
@@ -32,7 +31,7 @@ namespace PassRemover
                 for (int j = 0; j < 28; j++)
                 Users[i,j] = lines[i].Split(separator)[j];
             }
-            for (int i = 0; i < g; i++)
+            for (int i = 0; i < lines.Length; i++)
             {
                 for (int j = 0; j < 28; j++)
                 {

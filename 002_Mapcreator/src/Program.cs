@@ -16,9 +16,8 @@ namespace Map_creator
         {
             if (town.Length >2)
             {
-                int j = city.Length;
                 int i = 0;
-                while (i != j)
+                while (i != city.Length)
                 {
                     // Steps by two so only town names are compared, then returns the coordinates
                     // line that follows the match.
@@ -41,8 +40,7 @@ namespace Map_creator
 
         static void Main(string[] args)
         {
-            Process p = Process.GetCurrentProcess();
-            p.PriorityClass = ProcessPriorityClass.High;
+            Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.High;
             string path = AppDomain.CurrentDomain.BaseDirectory;
             string[] us = new string[] { }; string[] fo = new string[] { };
             try
@@ -68,8 +66,8 @@ namespace Map_creator
             string[] users_forum = new string[fo.Length + 1];
             char[] separator = new char[1]{'|'};
             int[] postcount = new int[us.Length];
-            int posts = 0; int g = us.Length; int h = fo.Length; bool show_html = false;
-            for (int u = 0; u < h; u++)
+            int posts = 0; bool show_html = false;
+            for (int u = 0; u < fo.Length; u++)
             {
                 // Each post line is split on '|' and field 6 is compared against user field 0, so
                 // it holds the post's author name.
@@ -78,7 +76,7 @@ namespace Map_creator
             Console.WriteLine("Выбрать пользователей, колличество сообщений которых более чем:"); int post_threshold = Convert.ToInt32(Console.ReadLine());
             Console.WriteLine("Показать по завершению html код карты? (да/нет)"); if (Console.ReadLine().ToLower() == "да") show_html = true; else show_html = false;
             Console.WriteLine("Понеслася! \r\n1) Заполнение матрицы с информацией о пользователях... ");
-            for (int i = 0; i < g; i++)
+            for (int i = 0; i < us.Length; i++)
             {
                 for (int j = 0; j < 28; j++)
                 {
@@ -88,9 +86,9 @@ namespace Map_creator
                 }
             }
             Console.WriteLine("2) Подсчет колличества сообщений, ждите...");
-            for (int i = 0; i < g; i++)
+            for (int i = 0; i < us.Length; i++)
             {
-                for (int j = 0; j < h; j++)
+                for (int j = 0; j < fo.Length; j++)
                 {
                     // Counting stops once the count passes the threshold, so postcount holds at
                     // most post_threshold + 1. It only has to show whether the user is over the
@@ -110,7 +108,7 @@ namespace Map_creator
             string town_users = "";
             for (int i = 0; i < city.Length; i += 2)
 			{
-			    for (int j = 0; j < g; j++)
+			    for (int j = 0; j < us.Length; j++)
 			    {
 			        // Towns of two characters or fewer count as not filled in and are skipped, and
 			        // only users with more posts than the entered number go on the map.
@@ -125,7 +123,7 @@ namespace Map_creator
             }
             //Проверка города
 			int count_not_city_int = 0;
-			for (int i = 0; i < g; i++)
+			for (int i = 0; i < us.Length; i++)
 			{
                 // A miss is counted only for users with at least one post and a town longer than
                 // two characters. A match breaks out of the loop early.
